@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class HudTransition:MonoBehaviour
+{
+    
+	public virtual void Awake () {
+	}
+    
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RestartButton:HudButton
+{
+	
+	public override void OnClick () {
+        bool flag=true;
+        if(isActive==flag){
+            this.ClickSounds("PlayClick");
+            // No receiver is required, so a restart works even when nothing handles FadeOut.
+            SendMessageUpwards("FadeOut",null, SendMessageOptions.DontRequireReceiver);
+            Application.LoadLevel("LevelLoading");
+            base.OnClick();
+        }
+	}
+}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 [System.Serializable]
 public class MusicElement : MonoBehaviour {
@@ -24,4 +25,20 @@ public class MusicElement : MonoBehaviour {
 	}
 	
 	public virtual Board board { get { return Board.GetInstance(); } }
+	
+	// Overridden by NoteSpawner and NoteSlider; the base does nothing.
+	public virtual void Awake () {}
+	public virtual void Initialize () {}
+	public virtual void Update () {}
+	public virtual void OnDrawGizmos () {}
+	public virtual IEnumerator Animate () { yield break; }
+	public virtual void UpdatePositions () {}
+	public virtual float position { get { return 0; } }
+	public virtual float radius { get { return 0; } }
+	public virtual float curvature { get { return 0; } set {} }
+	public virtual float angleStart { get { return 0; } set {} }
+	public virtual float angleEnd { get { return 0; } set {} }
+	public virtual Vector3 positionStart { get { return Vector3.zero; } }
+	public virtual Vector3 positionEnd { get { return Vector3.zero; } }
+	public virtual Vector3 positionCenter { get { return Vector3.zero; } }
 }

@@ -24,8 +24,6 @@ public class Level : MonoBehaviour {
 		_data = Levels.GetInstance().currentLevel;
 		primaryColor = _data.color_1;
 		secondaryColor = _data.color_2;
-		// The notes' shared materials are tinted again with this level's colours.
-		Note.first = true;
 	}
 	
 	public virtual void Start () {

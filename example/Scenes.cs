@@ -89,12 +89,12 @@ public static class Scenes
 		return board;
 	}
 
-	static GameParticleEmitter AddParticles(GameObject parent)
+	static GameParticleEmitter AddParticles(GameObject game)
 	{
-		var particles = Child("Particles", parent).AddComponent<GameParticleEmitter>();
-		particles.normalEmitter = Child("Normal", particles.gameObject).AddComponent<ParticleEmitter>();
-		particles.perfectEmitter = Child("Perfect", particles.gameObject).AddComponent<ParticleEmitter>();
-		particles.missEmitter = Child("Miss", particles.gameObject).AddComponent<ParticleEmitter>();
+		var particles = game.AddComponent<GameParticleEmitter>();
+		particles.normalEmitter = Child("Normal", game).AddComponent<ParticleEmitter>();
+		particles.perfectEmitter = Child("Perfect", game).AddComponent<ParticleEmitter>();
+		particles.missEmitter = Child("Miss", game).AddComponent<ParticleEmitter>();
 		foreach (var emitter in new[] { particles.normalEmitter, particles.perfectEmitter, particles.missEmitter })
 			emitter.gameObject.AddComponent<MeshRenderer>();
 		return particles;
@@ -134,13 +134,7 @@ public static class Scenes
 		intro.primaryColor = new Color(0, 1, 1, 1);
 		intro.secondaryColor = new Color(1, 1, 1, 1);
 		game.AddComponent<MetronomeEmpty>();
-		game.AddComponent<GameParticleEmitter>();
-		var particles = AddParticles(game);
-		var emitter = (GameParticleEmitter)game.GetComponent(typeof(GameParticleEmitter));
-		emitter.normalEmitter = particles.normalEmitter;
-		emitter.perfectEmitter = particles.perfectEmitter;
-		emitter.missEmitter = particles.missEmitter;
-		Object.DestroyImmediate(particles);
+		AddParticles(game);
 		Child("ClickPulse", null).AddComponent<ClickPulse>().PulseObject = _click;
 	}
 

@@ -41,7 +41,6 @@ namespace UnityEngine
 		public static Touch[] touches { get { return _touches; } }
 		public static int touchCount { get { return _touches.Length; } }
 		public static bool GetMouseButton(int button) { return _held; }
-		public static bool GetMouseButtonDown(int button) { return _down; }
 		public static bool GetButtonDown(string buttonName) { return buttonName == "Fire1" && _down; }
 
 		internal static void BeginFrame()
@@ -123,7 +122,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Host.Print(message + ""); }
 		public static void LogWarning(object message) { Host.Print("[warning] " + message); }
-		public static void LogError(object message) { Host.Print("[error] " + message); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
@@ -153,7 +151,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 
 		public static Camera main
@@ -219,7 +216,7 @@ namespace UnityEngine
 				if (disc < 0) continue;
 				float t = -b - (float)Math.Sqrt(disc);
 				if (t < 0) t = -b + (float)Math.Sqrt(disc);
-				if (t >= 0 && t <= distance && t < hit.distance) hit = new RaycastHit { collider = sphere, distance = t, point = ray.GetPoint(t) };
+				if (t >= 0 && t <= distance && t < hit.distance) hit = new RaycastHit { collider = sphere, distance = t };
 			}
 			return hit.collider;
 		}
@@ -275,7 +272,7 @@ namespace UnityEngine
 
 	public class TrailRenderer : Renderer
 	{
-		public float startWidth = 1, endWidth = 1, time = 1;
+		public float startWidth = 1;
 	}
 
 	public class Mesh : Object
@@ -306,7 +303,6 @@ namespace UnityEngine
 
 	public class GUITexture : Behaviour
 	{
-		public Texture2D texture;
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Rect pixelInset;
 	}

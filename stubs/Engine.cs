@@ -81,17 +81,15 @@ namespace UnityEngine
 		public static void print(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName, object value = null)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo method = Host.FindMethods(GetType(), methodName).First();
-			var args = method.GetParameters().Length == 0 ? new object[0] : new[] { value };
-			return Host.StartCoroutine(this, (IEnumerator)method.Invoke(this, args), methodName);
+			MethodInfo method = Host.FindMethods(GetType(), methodName).First(m => m.GetParameters().Length == 0);
+			return Host.StartCoroutine(this, (IEnumerator)method.Invoke(this, new object[0]), methodName);
 		}
 		public void StopCoroutine(string methodName)
 		{
 			foreach (var c in Host._coroutines.Where(c => c.owner == this && c.name == methodName)) c.done = true;
 		}
-		public void StopAllCoroutines() { foreach (var c in Host._coroutines.Where(c => c.owner == this)) c.done = true; }
 	}
 
 	public class YieldInstruction { }
@@ -116,7 +114,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1 : 0; } }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -138,8 +135,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return _transform; } }
-		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy { get { return _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public bool active { get { return _activeSelf; } set { _activeSelf = value; Host.Activated(this); } }
 
@@ -231,7 +226,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform root { get { return _parent ? _parent.root : this; } }
 		public Vector3 lossyScale { get { return _parent ? Vector3.Scale(_parent.lossyScale, localScale) : localScale; } }
 		public Vector3 position
 		{

@@ -61,6 +61,7 @@ public class LevelSelectTests
 		var markers = Host.Live().Where(go => go.name == "Marker").Select(go => go.GetComponent<HudDifficultyIndicator>()).ToList();
 		Assert.Equal(new[] { true, false, false, false, false }, markers.Select(m => m.on));
 		Assert.Equal(new[] { 0f, 0.5f, 0.5f, 0.5f, 0.5f }, markers.Select(m => m.quad.uvOffset.x));
+		Assert.NotNull(Play.Find("LoadingScreen").GetComponent<FadeIn>());
 		var progress = Play.Get<Quad>("Progress");
 		Host.Run(0.3f);
 		Assert.True(progress.renderer.enabled);

@@ -234,9 +234,9 @@ public class LevelTests
 		var measure = Play.Get<Measure>("Measure 1");
 		var spawner = Children(measure)[0].GetComponent<NoteSpawner>();
 		measure.HideNotes();
-		Gizmos.color = Color.black;
+		Gizmos.color = Color.white;
 		spawner.OnDrawGizmos();
-		Assert.Equal(Color.black, Gizmos.color);
+		Assert.Equal(Color.white, Gizmos.color);
 		measure.ShowNotes();
 		spawner.OnDrawGizmos();
 		Assert.Equal(new Color(0, 1, 1), Gizmos.color);

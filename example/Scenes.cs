@@ -198,6 +198,7 @@ public static class Scenes
 			}
 			if (m != 1) continue;
 			var slider = Child("Slider", measure.gameObject).AddComponent<NoteSlider>();
+			slider.level = level;
 			slider.beatEnd = 8;
 			Host.Set(slider, "_angleStart", 0.5f);
 			Host.Set(slider, "_angleEnd", 2f);

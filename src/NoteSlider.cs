@@ -47,8 +47,6 @@ public class NoteSlider : MusicElement {
     
     override public void  Start (){
 
-	    // Start is not chained to the base, so the level is looked up here.
-	    if( !level ) level = Level.instance;
 	    // Material setup runs once; _noteActive stops a second Start from loading and tinting the
 	    // material again.
 	    if( !_noteActive ){

@@ -23,7 +23,6 @@ public class ClickTwitter : HudButton
 			url = string.Format(url, normal, perfect, WWW.EscapeURL(level.title));
 
 			print(url);
-			Tracking.Link("Twitter");
 			Application.OpenURL(url);
 		}
 	}

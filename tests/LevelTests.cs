@@ -156,7 +156,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void TheTweetCarriesTheSavedPercentagesAndTheEscapedTitleAndTheStudioLinkOpensBothTracked()
+	public void TheTweetCarriesTheSavedPercentagesAndTheEscapedTitleAndTheStudioLinkOpensTracked()
 	{
 		Play.Start("LevelSelect");
 		Levels.GetInstance().currentLevel.title = "Dawn & Dusk";
@@ -166,7 +166,6 @@ public class LevelTests
 		Assert.True(Play.Printed("[analytics] External, Link, GalvaLin"));
 		Assert.True(Play.Printed("[url] http://www.studio.example"));
 		Play.Click("Twitter");
-		Assert.True(Play.Printed("[analytics] External, Link, Twitter"));
 		Assert.StartsWith("[url] http://twitter.com/intent/tweet?text=I%20performed%2087%25%20(50%25%20perfect)%20on%20%22Dawn%20%26%20Dusk%22%20in%20%23",
 			Host.lines.Last());
 	}

@@ -23,7 +23,7 @@ static class Program
 			{
 				case "wait": Host.Run(x); break;
 				case "move": Host.Move(x, y); break;
-				case "click": Host.Press(x, y); Host.Frame(); Host.Release(); break;
+				case "click": Host.Click(x, y); break;
 				case "press": Host.Press(x, y); break;
 				case "release": Host.Release(); break;
 				case "touch": Host.Touch(x, y); Host.Frame(); break;

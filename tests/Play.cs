@@ -25,20 +25,13 @@ static class Play
 	public static void Click(string button)
 	{
 		Rect r = Find(button).guiTexture.pixelInset;
-		ClickScreen(r.x + r.width / 2, r.y + r.height / 2);
+		Host.Click(r.x + r.width / 2, r.y + r.height / 2);
 	}
 
 	/// <summary>A click on the screen point where the main camera shows this world position.</summary>
 	public static void ClickAt(Vector3 world)
 	{
 		Vector3 s = Camera.main.WorldToScreenPoint(world);
-		ClickScreen(s.x, s.y);
-	}
-
-	static void ClickScreen(float x, float y)
-	{
-		Host.Press(x, y);
-		Host.Frame();
-		Host.Release();
+		Host.Click(s.x, s.y);
 	}
 }

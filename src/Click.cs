@@ -25,8 +25,9 @@ public class Click : MonoBehaviour
 	        
 		if (Input.touchCount > 0 || Input.GetMouseButton(0))
         {
-            // Starts a new coroutine every frame the input is held; each one turns emission off
-            // waitTime after its own start.
+            // Restarts the coroutine every frame the input is held, so emission turns off waitTime
+            // after the last held frame.
+            StopAllCoroutines();
             StartCoroutine(Emit(v3));
         }
     }

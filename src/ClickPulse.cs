@@ -34,7 +34,7 @@ public class ClickPulse : MonoBehaviour
 		// touch loop.
 		if (Input.GetButtonDown("Fire1"))
 		{
-			pos	= Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			pos	= Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, this.transform.position.z));
 			GameObject pulse			= (GameObject)Instantiate(this.PulseObject, pos, this.PulseObject.transform.rotation);
 		}
 	}

@@ -50,7 +50,7 @@ public class DrawCircle : MonoBehaviour {
 	
 	public virtual void Start(){
         DontDestroyOnLoad(_mesh);
-		DontDestroyOnLoad(_material);
+		if(_material) DontDestroyOnLoad(_material);
         radius = _radius;
 		_draw();
 	}
@@ -209,8 +209,8 @@ public class DrawCircle : MonoBehaviour {
             vertices[i * 2 + 0] = mtx.MultiplyPoint(section.inner);
             vertices[i * 2 + 1] = mtx.MultiplyPoint(section.outer);
             
-            normals[i * 2 + 0] = mtx.MultiplyPoint(normal);
-            normals[i * 2 + 1] = mtx.MultiplyPoint(normal);
+            normals[i * 2 + 0] = mtx.MultiplyVector(normal);
+            normals[i * 2 + 1] = mtx.MultiplyVector(normal);
             
             
             uvs[i * 2 + 0] = (new Vector2(percent, 0f));

@@ -135,7 +135,7 @@ public class MetronomeBgm : Metronome {
 	public virtual int timeSamples { get { 
 		return fakeSamples >= 0 ? audio.timeSamples : fakeSamples; 
 	} }
-	public virtual float secondsPerMeasure { get { return secondsPerDownBeat*4; }}
+	public virtual float secondsPerMeasure { get { return secondsPerDownBeat*beatsPerMeasure; }}
 	/// <summary>
 	/// Whole measures only; a trailing partial measure is dropped, and no clip gives zero.
 	/// </summary>

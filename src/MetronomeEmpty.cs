@@ -81,5 +81,5 @@ public class MetronomeEmpty : Metronome {
 	public virtual bool isPaused { get { return _isPaused; } }
 	public virtual int currentSample { get { return timeSamples - _sampleOffset; } }
 	public virtual int timeSamples { get { return _timeSamples; } }
-	public virtual float secondsPerMeasure { get { return secondsPerDownBeat*4; }}
+	public virtual float secondsPerMeasure { get { return secondsPerDownBeat*beatsPerMeasure; }}
 }

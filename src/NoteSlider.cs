@@ -119,7 +119,7 @@ public class NoteSlider : MusicElement {
 	    // Approximates the swept angle as twice the angle between the end direction and the chord
 	    // normal; _length feeds the texture mapping below.
 	    _angle = 2*Mathf.Acos(Vector3.Dot(n2, t1));
-	    _length = (_angle/(2*3.14f))*this.radius;
+	    _length = _angle*this.radius;
 	    
 	    for(int i = 0; i <= _vertexCount ; ++i){
 	        var sect = new NoteSliderSection();
@@ -186,8 +186,8 @@ public class NoteSlider : MusicElement {
             vertices[i * 2 + 0] = mtx.MultiplyPoint(section.inner);
             vertices[i * 2 + 1] = mtx.MultiplyPoint(section.outer);
             
-            normals[i * 2 + 0] = mtx.MultiplyPoint(normal);
-            normals[i * 2 + 1] = mtx.MultiplyPoint(normal);
+            normals[i * 2 + 0] = mtx.MultiplyVector(normal);
+            normals[i * 2 + 1] = mtx.MultiplyVector(normal);
             
             
             uvs[i * 2 + 0] = (new Vector2(percent, 0f));

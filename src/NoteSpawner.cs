@@ -103,7 +103,7 @@ public class NoteSpawner : MusicElement {
                 previousPos = newPos;
                 // The color is set after each line, so every segment uses the color computed on
                 // the previous step.
-                Gizmos.color = Color.Lerp(primaryColor, secondaryColor, Mathf.Abs(angle/(maxAngle - minAngle)));
+                Gizmos.color = Color.Lerp(primaryColor, secondaryColor, Mathf.Abs((angle - minAngle)/(maxAngle - minAngle)));
             }
             // Closes the last gap, since stepping by 0.15 rarely lands exactly on maxAngle.
             Gizmos.DrawLine(previousPos, maxPos);

@@ -29,6 +29,7 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object o)
 		{
+			if (IsNull(o)) throw new ArgumentNullException("target"); // as in the engine: there is nothing to keep
 			GameObject go = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
 			if (go) go._keep = true;
 		}
@@ -90,6 +91,7 @@ namespace UnityEngine
 		{
 			foreach (var c in Host._coroutines.Where(c => c.owner == this && c.name == methodName)) c.done = true;
 		}
+		public void StopAllCoroutines() { foreach (var c in Host._coroutines.Where(c => c.owner == this)) c.done = true; }
 	}
 
 	public class YieldInstruction { }

@@ -89,6 +89,7 @@ namespace UnityEngine
 	{
 		public Vector3 offset, scale;
 		public Vector3 MultiplyPoint(Vector3 p) { return Vector3.Scale(p, scale) + offset; }
+		public Vector3 MultiplyVector(Vector3 v) { return Vector3.Scale(v, scale); }
 	}
 
 	public struct Ray

@@ -70,6 +70,7 @@ public class LevelTests
 		int frames = 1;
 		for (; metronome.timeSamples < 0; frames++) Host.Frame();
 		Assert.Equal(53, frames);
+		Assert.Equal(1f, Play.Get<Board>("Board").alpha); // the board fades in over one measure, 1.5 s
 		Host.Run(0.5f);
 		int cursor = metronome.cursor, sixteenth = metronome.currentSample / Sixteenth;
 		Host.Run(0.7f);
@@ -202,7 +203,15 @@ public class LevelTests
 		// The arc's centre lies a radius away from both ends.
 		Assert.Equal(slider.radius, Vector3.Distance(slider.positionStart, slider.positionCenter), 2);
 		Assert.Equal(slider.radius, Vector3.Distance(slider.positionEnd, slider.positionCenter), 2);
-		Assert.Equal(62, slider.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+		var mesh = slider.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(62, mesh.vertices.Length);
+		// The texture's end cap, its first quarter, spans the arc's first 20 units; a shallower arc's
+		// first segment is shorter than that.
+		slider.curvature = 50;
+		Host.Frame();
+		float step = Vector3.Distance(mesh.vertices[0] + mesh.vertices[1], mesh.vertices[2] + mesh.vertices[3]) / 2;
+		Assert.InRange(step, 10, 20);
+		Assert.Equal(step / 20 * 0.25f, mesh.uv[2].x, 3);
 		NoErrors();
 	}
 

@@ -40,6 +40,8 @@ public class TitleTests
 		Play.ClickAt(new Vector3(300, 200, 0));
 		Host.Frame();
 		var click = Play.Find("ClickPulse(Clone)");
+		// Its ring starts at radius 60, which draws 28 segments: 29 sections of two vertices.
+		Assert.Equal(58, click.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 		Assert.Equal(300, click.transform.position.x, 2);
 		Assert.Equal(200, click.transform.position.y, 2);
 		Host.Run(0.3f);

@@ -9,9 +9,9 @@ public class ClickTwitter : HudButton
 	
 	public override void OnClick()
 	{
-		if (base.isActive == true)
+		if (this.isActive)
 		{
-			base.ClickSounds("PlayClick");
+			this.ClickSounds("PlayClick");
 			LevelData level	= Levels.GetInstance().currentLevel;
 			string url		= "http://twitter.com/intent/tweet?text=I%20performed%20{0}%25%20({1}%25%20perfect)%20on%20%22{2}%22%20in%20%23PulseVolumeOne%20by%20%40ExampleStudio!%20http%3A%2F%2Fstudio.example%2Fpulsev1";
 			 			

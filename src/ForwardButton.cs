@@ -13,8 +13,7 @@ public class ForwardButton:HudButton
 	}
     
     public override void OnClick () {
-        bool flag=true;
-        if(isActive==flag){
+        if(isActive){
             this.ClickSounds("PlayClick");
             // The level id is changed before loading LevelLoading, which reads the id to know what
             // to load.

@@ -20,11 +20,11 @@ public class Hud : MonoBehaviour {
         // Nothing happens until Start has found the Game object.
         if(!_game){ return; }
 	    var playBtn = (PlayButton)playButton.GetComponent("PlayButton");
-	    ((HudButton)playBtn).isActive = true;
+	    playBtn.isActive = true;
 	    var restBtn = (RestartButton)restartButton.GetComponent("RestartButton");
-	    ((HudButton)restBtn).isActive = true;
+	    restBtn.isActive = true;
 	    var stopBtn = (StopButton)stopButton.GetComponent("StopButton");
-	    ((HudButton)stopBtn).isActive = true;
+	    stopBtn.isActive = true;
 	    pauseMenu.active = true;
 	    pauseButton.active = false;
 	    
@@ -38,11 +38,11 @@ public class Hud : MonoBehaviour {
 	public virtual void HidePauseMenu(){
         if(!_game){ return; }
 	    var playBtn = (PlayButton)playButton.GetComponent("PlayButton");
-	    ((HudButton)playBtn).isActive = false;
+	    playBtn.isActive = false;
 	    var restBtn = (RestartButton)restartButton.GetComponent("RestartButton");
-	    ((HudButton)restBtn).isActive = false;
+	    restBtn.isActive = false;
 	    var stopBtn = (StopButton)stopButton.GetComponent("StopButton");
-	    ((HudButton)stopBtn).isActive = false;
+	    stopBtn.isActive = false;
 	    
 	    var pause = (PauseMenu)pauseMenu.GetComponent("PauseMenu");
 	    pause.Hide();

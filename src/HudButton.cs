@@ -21,7 +21,6 @@ public class HudButton:MonoBehaviour
 	}
 	
     public virtual void OnGUI(){
-        bool flag=true;
         Rect texRect = this.guiTexture.pixelInset;
         // GUI rects measure y from the top of the screen while pixelInset measures from the
         // bottom, so the inset is flipped before hit-testing.
@@ -30,7 +29,7 @@ public class HudButton:MonoBehaviour
         
         // The button style is empty, so only the GUITexture is visible and this button is an
         // invisible hit area laid over it.
-        if(GUI.Button(texRect, string.Empty, _buttonStyle)&&isActive==flag) this.OnClick();
+        if(GUI.Button(texRect, string.Empty, _buttonStyle)&&isActive) this.OnClick();
     }
     
     public virtual void ClickSounds(string sound){
@@ -42,8 +41,7 @@ public class HudButton:MonoBehaviour
 	/// action while a scene load is underway.
 	/// </summary>
 	public virtual void OnClick () {
-        bool flagButtonStyle = true;
-        if(isActive==flagButtonStyle){
+        if(isActive){
         HudButton[] buttonArray = (HudButton[])FindObjectsOfType(typeof(HudButton));
             for(int i=0, n=buttonArray.Length; i<n; i++){
                 buttonArray[i].DisableButton();
@@ -60,22 +58,20 @@ public class HudButton:MonoBehaviour
             return _active;
         }
         set{
-            bool flag=true;
             if(value!=_active){
                 _active=value;
                 // The texture is redrawn only when changeAlphaOnPress is set, and Start clears it,
                 // so after Start the alpha no longer tracks the active state.
-                if(changeAlphaOnPress==flag) _draw();
+                if(changeAlphaOnPress) _draw();
             }
         }
     }
 
     private void _draw(){
-        bool flag=true;
         if(_texture){
         // Inactive buttons draw at alpha 0.1 and active ones at 0.5.
         Color tempColor = new Color(0.5f, 0.5f, 0.5f, 0.1f);
-        if(isActive==flag) tempColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+        if(isActive) tempColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
         _texture.color = tempColor;
         }
     }

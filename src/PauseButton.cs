@@ -12,8 +12,7 @@ public class PauseButton:HudButton
 	}
 	
 	public override void OnClick () {
-        bool flag = true;
-        if(isActive==flag){
+        if(isActive){
             SendMessageUpwards("ShowPauseMenu");
             this.ClickSounds("PlayClick");
         }

@@ -5,8 +5,7 @@ public class PlayButton:HudButton
 {
 	
 	public override void OnClick () {
-        bool flag=true;
-        if(isActive==flag){
+        if(isActive){
             // This resumes from the pause menu, then disables all buttons through the base click.
             SendMessageUpwards("HidePauseMenu");
             this.ClickSounds("PlayClick");

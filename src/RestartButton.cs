@@ -5,8 +5,7 @@ public class RestartButton:HudButton
 {
 	
 	public override void OnClick () {
-        bool flag=true;
-        if(isActive==flag){
+        if(isActive){
             this.ClickSounds("PlayClick");
             // No receiver is required, so a restart works even when nothing handles FadeOut.
             SendMessageUpwards("FadeOut",null, SendMessageOptions.DontRequireReceiver);

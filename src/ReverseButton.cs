@@ -13,8 +13,7 @@ public class ReverseButton:HudButton
 	}
     
     public override void OnClick () {
-        bool flag=true;
-        if(isActive==flag){
+        if(isActive){
             this.ClickSounds("PlayClick");
             Levels.GetInstance().currentLevelId--;
             SendMessageUpwards("SlideRight");

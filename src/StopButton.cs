@@ -5,8 +5,7 @@ public class StopButton:HudButton
 {
 	
 	public override void OnClick () {
-        bool flag=true;
-        if(isActive==flag){
+        if(isActive){
             this.ClickSounds("StopClick");
             // The level-complete message goes out before the fade and the scene load, so receivers
             // still run in this scene.

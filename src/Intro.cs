@@ -41,7 +41,7 @@ public class Intro:Timeable
         _board.StartCoroutine(_board.DoIntro());
 
         pulseLogo.renderer.material.SetColor("_Color", new Color(1,1,1,0));
-        iTween.FadeTo(pulseLogo, (Hashtable)new Boo.Lang.Hash(){{"alpha", 1.0f}, {"time", 1}, {"delay", 1}});
+        iTween.FadeTo(pulseLogo, new Hashtable(){{"alpha", 1.0f}, {"time", 1}, {"delay", 1}});
 
     }
     
@@ -116,7 +116,7 @@ public class Intro:Timeable
 	}
 
     public virtual void FadeOut () {
-        iTween.FadeTo(gameObject, (Hashtable)new Boo.Lang.Hash(){{"alpha", 0f}, {"time", 1}, {"oncomplete", "LoadLevelSelect"}});
+        iTween.FadeTo(gameObject, new Hashtable(){{"alpha", 0f}, {"time", 1}, {"oncomplete", "LoadLevelSelect"}});
     }
     public virtual void Destroy(){
         Object.Destroy(gameObject);

@@ -1,4 +1,4 @@
-using Boo.Lang;
+using System.Collections;
 using UnityEngine;
 
 [System.Serializable]
@@ -13,30 +13,28 @@ public class PerfectFlash : MonoBehaviour
 	{
 		this.renderer.enabled = true;
 		// Reset to transparent so each flash starts from zero alpha.
-		this.gameObject.renderer.material.SetColor("_Color", new Color((float) 1, (float) 1, (float) 1, (float) 0));
+		this.gameObject.renderer.material.SetColor("_Color", new Color(1, 1, 1, 0));
 		this.FadeIn();
 	}
 
 	public virtual void FadeIn()
 	{
-		GameObject gameObject = this.gameObject;
-		Hash hash = new Hash();
-		hash.Add("amount", (object) 0.1f);
-		hash.Add("time", (object) 0.001f);
+		Hashtable hash = new Hashtable();
+		hash.Add("amount", 0.1f);
+		hash.Add("time", 0.001f);
 		// iTween calls this method by name on this object when the tween ends, so renaming FadeOut
 		// breaks the chain.
-		hash.Add("oncomplete", (object) "FadeOut");
-		iTween.FadeTo(gameObject, (Hash) hash);
+		hash.Add("oncomplete", "FadeOut");
+		iTween.FadeTo(this.gameObject, hash);
 	}
 
 	public virtual void FadeOut()
 	{
-		GameObject gameObject = this.gameObject;
-		Hash hash = new Hash();
-		hash.Add("alpha", (object) (float) 0);
-		hash.Add("time", (object) 0.05f);
-		hash.Add("oncomplete", (object) "DisableFlash");
-		iTween.FadeTo(gameObject, (Hash) hash);
+		Hashtable hash = new Hashtable();
+		hash.Add("alpha", 0f);
+		hash.Add("time", 0.05f);
+		hash.Add("oncomplete", "DisableFlash");
+		iTween.FadeTo(this.gameObject, hash);
 	}
 
 	public virtual void DisableFlash()

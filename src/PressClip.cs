@@ -7,7 +7,7 @@ public class PressClip : MonoBehaviour {
 
 	// Use this for initialization
 	public virtual void Start () {
-		Hashtable table = new Boo.Lang.Hash ();
+		Hashtable table = new Hashtable ();
 		table.Add ("alpha", 0);
 		table.Add ("time", time);
 		// iTween calls this method by name when the fade ends; renaming Destroy breaks removal.

@@ -4,11 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Boo.Lang
-{
-	public class Hash : Hashtable { }
-}
-
 namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices

@@ -34,9 +34,9 @@ public class MetronomeBgm : Metronome {
 			_audioSource.panLevel = 0;
 	}
 
-	public virtual object playFromCurrent {
+	public virtual bool playFromCurrent {
 		set {
-			if(Boo.Lang.Runtime.RuntimeServices.ToBool(value)) fakeSamples = 0;
+			if(value) fakeSamples = 0;
 		}
 	}
 	

@@ -179,7 +179,7 @@ public class StartingNote:MonoBehaviour
         get{
             // Position is the distance as a fraction of a measure, e.g. 500 samples out of 4000
             // gives 0.125.
-            p = UnityScript.Lang.UnityBuiltins.parseFloat(sampleDistance)/_metronome.samplesPerMeasure;
+            p = (float)sampleDistance/_metronome.samplesPerMeasure;
             return p;
         }
     }

@@ -1,23 +1,8 @@
-// Stand-ins for the small runtime libraries of the engine's script languages (Boo.Lang, UnityScript.Lang),
+// Stand-ins for the small runtime library of the engine's script language (UnityScript.Lang),
 // which no package registry serves, and for the analytics service the scripts report to (it prints each event).
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static bool ToBool(object value)
-		{
-			if (value is UnityEngine.Object) return (UnityEngine.Object)value;
-			if (value is bool) return (bool)value;
-			if (value is string) return ((string)value).Length > 0;
-			if (value is System.IConvertible) return System.Convert.ToDouble(value) != 0;
-			return value != null;
-		}
-	}
-}
 
 namespace UnityScript.Lang
 {
@@ -33,11 +18,6 @@ namespace UnityScript.Lang
 	public static class UnityRuntimeServices
 	{
 		public static IEnumerator EmptyEnumerator { get { return Enumerable.Empty<object>().GetEnumerator(); } }
-	}
-
-	public static class UnityBuiltins
-	{
-		public static float parseFloat(object value) { return System.Convert.ToSingle(value); }
 	}
 }
 

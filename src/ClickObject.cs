@@ -12,10 +12,9 @@ public class ClickObject : MonoBehaviour
 
     public void Start()
     {
-    	Vector3 vector	= new Vector3(0, 0, 0);
         // Shrinks to zero and then calls Destroy on itself; speed sets the rate of shrinking
         // rather than the duration.
-        iTween.ScaleTo(gameObject, iTween.Hash("scale", vector, "speed", speed, "oncomplete", "Destroy"));
+        iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.zero, "speed", speed, "oncomplete", "Destroy"));
     }
     
     public void Destroy()

@@ -26,7 +26,7 @@ public class ClickPulse : MonoBehaviour
 			{
 				// One pulse per touch that begins this frame, placed at this object's depth.
 				pos	= Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, this.transform.position.z));
-				GameObject pulse			= (GameObject)Instantiate(this.PulseObject, pos, this.PulseObject.transform.rotation);
+				Instantiate(this.PulseObject, pos, this.PulseObject.transform.rotation);
 			}
 		}
 
@@ -35,7 +35,7 @@ public class ClickPulse : MonoBehaviour
 		if (Input.GetButtonDown("Fire1"))
 		{
 			pos	= Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, this.transform.position.z));
-			GameObject pulse			= (GameObject)Instantiate(this.PulseObject, pos, this.PulseObject.transform.rotation);
+			Instantiate(this.PulseObject, pos, this.PulseObject.transform.rotation);
 		}
 	}
 }

@@ -36,10 +36,8 @@ public class HudDifficulty:MonoBehaviour
             // Starting at minus half the total width centres the row on the local origin.
             float posX = -totalSize/2;
             for(int i=0; i<indicators.Length; i++){
-                float tempX = posX;
-                Vector3 indicatorPos;
-                indicatorPos = indicators[i].transform.localPosition;
-                indicatorPos.x = tempX;
+                Vector3 indicatorPos = indicators[i].transform.localPosition;
+                indicatorPos.x = posX;
                 indicators[i].transform.localPosition = indicatorPos;
                 posX+=indicators[i].quad.size.x+_spacing;
                 

@@ -30,17 +30,13 @@ public class HudDifficultyIndicator:MonoBehaviour
             // The texture holds two halves side by side: an x offset of 0 shows the lit image and
             // 0.5 shows the unlit one.
             if(_on){
-                int tempOnUVX = 0;
-                Vector2 uvOffset;
-                uvOffset = _quad.uvOffset;
-                uvOffset.x = tempOnUVX;
+                Vector2 uvOffset = _quad.uvOffset;
+                uvOffset.x = 0;
                 _quad.uvOffset = uvOffset;
             }else{
-                float tempOffUVX = 0.5f;
-                Vector2 uvOffset_1;
-                uvOffset_1 = _quad.uvOffset;
-                uvOffset_1.x = tempOffUVX;
-                _quad.uvOffset = uvOffset_1;
+                Vector2 uvOffset = _quad.uvOffset;
+                uvOffset.x = 0.5f;
+                _quad.uvOffset = uvOffset;
             }   
         }
     }

@@ -141,7 +141,7 @@ public class Levels : MonoBehaviour
         	if(difficultyLevels != null)
         	for(int i = difficultyLevels.Count - 1; i >= 0; i --)
         	{
-        		LevelData temp = difficultyLevels[i] as LevelData;
+        		LevelData temp = difficultyLevels[i];
         		if(temp.difficulty != val)
         		{
         			difficultyLevels.Remove(temp);

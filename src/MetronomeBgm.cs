@@ -76,7 +76,7 @@ public class MetronomeBgm : Metronome {
 	public virtual IEnumerator PlayFake() {
 		// Starts one measure plus two sixteenths before zero, so a full lead-in plays before the
 		// music resumes.
-		fakeSamples = -1*samplesPerMeasure - 2*samplesPerSixteenth;
+		fakeSamples = -samplesPerMeasure - 2*samplesPerSixteenth;
 		while(fakeSamples < 0) {
 			float samplesPerUpdate = Time.deltaTime*1000/msPerSample;
 			if(!isPaused)

@@ -38,7 +38,7 @@ public class MetronomeEmpty : Metronome {
 	{
 		enabled = true;
 		// Begins one measure plus six sixteenths before zero as a lead-in.
-		_timeSamples = -1*samplesPerMeasure - 6*samplesPerSixteenth;
+		_timeSamples = -samplesPerMeasure - 6*samplesPerSixteenth;
 	}
 	
 	public override void FixedUpdate() {

@@ -119,7 +119,7 @@ public class Note : MusicElement {
 		_scalarSixteenthLength = 1/_totalSixteenths;
 		// The note keeps growing past arrival for the nice window, two sixteenths, so with 16
 		// sixteenths the end is 1.125.
-		var expand = _SampleTimeRange/(float)samplesPerSixteenth*_scalarSixteenthLength;
+		var expand = _SampleTimeRange/samplesPerSixteenth*_scalarSixteenthLength;
 		_expandAnimationStart = 1f - _beatLength;
 		_noteAnimationEnd = 1f + expand;
 		

@@ -37,7 +37,7 @@ public class NoteSpawner : MusicElement {
     
     override public void Start(){
         base.Start();
-        _endSixteenth = (measure * ((Metronome)metronome).sixteenthsPerMeasure) + beat;
+        _endSixteenth = (measure * metronome.sixteenthsPerMeasure) + beat;
         // The window opens four sixteenths per ring before the target sixteenth; with 5 rings it
         // starts 16 sixteenths early.
         _startSixteenth = _endSixteenth - ((board.ringCount - 1) * 4);

@@ -23,13 +23,12 @@ public class ProgressItem:MonoBehaviour
         this.SetProgressPercent(1.0f);
     }
     public virtual void SetProgressPercent ( float value  ) {
-        float prevalue=value;
         // The mask width shrinks as value grows: with a bar 10 wide, 0.25 gives a mask 7.5 wide
         // and 1 gives a mask of zero width.
-        maskQuad.size = new Vector2(Mathf.Lerp(barQuad.size.x, 0f, prevalue ), maskQuad.size.y );
+        maskQuad.size = new Vector2(Mathf.Lerp(barQuad.size.x, 0f, value ), maskQuad.size.y );
         // The mask is moved in world x from 0 toward half the bar width, so it keeps covering the
         // unfilled end.
-        float maskX = Mathf.Lerp(0, barQuad.size.x / 2, prevalue );
+        float maskX = Mathf.Lerp(0, barQuad.size.x / 2, value );
         Vector3 maskGOPos = mask.transform.position;
         maskGOPos.x = maskX;
         mask.transform.position = maskGOPos;

@@ -15,7 +15,7 @@ public class SfxManager:MonoBehaviour
 		_hash = new Hashtable();
 		for (int i = 0; i < sounds.Length; i++)
 		{
-			SfxData sfx = (SfxData)sounds[i];
+			SfxData sfx = sounds[i];
 			// With duplicate names, the later entry wins.
 			_hash[sfx.name] = sfx.audio;
 		}

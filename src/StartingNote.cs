@@ -51,8 +51,7 @@ public class StartingNote:MonoBehaviour
         
         _trail = (GameObject)Instantiate(_board.TrailPrefab, transform.position, _board.TrailPrefab.transform.rotation);
         _trail.transform.parent = transform;
-        Vector3 _trailPos;
-        _trailPos = _trail.transform.position;
+        Vector3 _trailPos = _trail.transform.position;
         _trailPos.z = -4;
         _trail.transform.position = _trailPos;
         _tr = (TrailRenderer)_trail.GetComponent(typeof(TrailRenderer));
@@ -106,7 +105,6 @@ public class StartingNote:MonoBehaviour
         
         Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
         RaycastHit hit;
-        hit = new RaycastHit();
         
         // This raycast runs every frame against the pointer position, with no check for a press.
         if (Physics.Raycast (ray,out hit, 100)){

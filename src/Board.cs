@@ -231,13 +231,13 @@ public class Board : MonoBehaviour
 	{
 		// Blend of 75% linear and 25% cosine ease, offset by b; t = 0 gives b and t = d gives b +
 		// c.
-		float ease_out  		= -c * Mathf.Cos(t/d * (Mathf.PI/2)) + c;
-		float ease_in   		= c*t/d;
+		float cosine  		= -c * Mathf.Cos(t/d * (Mathf.PI/2)) + c;
+		float linear   		= c*t/d;
 	
-		float easeInPercentage	= 0.75f;
-		float easeOutPercentage	= 1-easeInPercentage;
+		float linearPercentage	= 0.75f;
+		float cosinePercentage	= 1-linearPercentage;
 
-      float result 		= easeInPercentage*ease_in + easeOutPercentage*ease_out  +b;
+      float result 		= linearPercentage*linear + cosinePercentage*cosine  +b;
     
       return result;
 	}

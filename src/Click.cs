@@ -17,25 +17,22 @@ public class Click : MonoBehaviour
 	{
 		// Camera lookup runs every frame, and the position is computed even with no input; that
 		// camera must exist.
-		GameObject W	= GameObject.Find("Global Game Camera");
-		Vector3 v3;
-		 
-		 v3		= W.camera.ScreenToWorldPoint(Input.mousePosition);
-		 v3.z	= 0;
+		GameObject cameraObject	= GameObject.Find("Global Game Camera");
+		Vector3 point	= cameraObject.camera.ScreenToWorldPoint(Input.mousePosition);
+		point.z	= 0;
 	        
 		if (Input.touchCount > 0 || Input.GetMouseButton(0))
         {
             // Restarts the coroutine every frame the input is held, so emission turns off waitTime
             // after the last held frame.
             StopAllCoroutines();
-            StartCoroutine(Emit(v3));
+            StartCoroutine(Emit(point));
         }
     }
     
     public IEnumerator Emit(Vector3 point)
     {
-    	GameObject go				= this.gameObject;
-    	ParticleEmitter emitter		= (ParticleEmitter)go.GetComponent("ParticleEmitter");
+    	ParticleEmitter emitter		= (ParticleEmitter)this.GetComponent("ParticleEmitter");
     	emitter.transform.position			= point;
     	emitter.emit	= true;
     	

@@ -24,8 +24,8 @@ public class Intro:Timeable
     private GameParticleEmitter _particleEmitter;
     
     public override void Start(  ) {
-        GameObject b = GameObject.Find("Board");
-        _board = (Board)b.GetComponent(typeof(Board));
+        GameObject boardObject = GameObject.Find("Board");
+        _board = (Board)boardObject.GetComponent(typeof(Board));
         _metronome = (MetronomeEmpty)gameObject.GetComponent(typeof(MetronomeEmpty));
         
         _pulseContainer = new GameObject("Pulses");

@@ -141,13 +141,13 @@ public class Levels : MonoBehaviour
         	if(difficultyLevels != null)
         	for(int i = difficultyLevels.Count - 1; i >= 0; i --)
         	{
-        		LevelData temp = difficultyLevels[i];
-        		if(temp.difficulty != val)
+        		LevelData level = difficultyLevels[i];
+        		if(level.difficulty != val)
         		{
-        			difficultyLevels.Remove(temp);
+        			difficultyLevels.Remove(level);
         			// Moves a level to the list at difficulty minus one, so difficulty values
         			// begin at 1; iterating backwards keeps removals from skipping items.
-        			sortedLevels[(int)temp.difficulty - 1].Add(temp);
+        			sortedLevels[(int)level.difficulty - 1].Add(level);
         		}
         	}
         }

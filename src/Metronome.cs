@@ -74,18 +74,18 @@ public class Metronome : MonoBehaviour {
 			_cursor = 0;
 	}
 	
-	public virtual void Register(object @object)
+	public virtual void Register(object timeable)
 	{
-		_timeables.push(@object);
+		_timeables.push(timeable);
 	}
 	
-	public virtual void Unregister(object @object)
+	public virtual void Unregister(object timeable)
 	{	
 		var i = _timeables.length;
 		// Walks backwards so splicing out a match does not skip the next entry; all duplicate
 		// registrations are removed.
 		while(--i >= 0)
-			if(object.Equals(_timeables[i], @object))
+			if(object.Equals(_timeables[i], timeable))
 				_timeables.splice(i, 1);
 	}
 
@@ -110,15 +110,15 @@ public class Metronome : MonoBehaviour {
 
 	private void _recalculateBpm()
 	{
-		// Despite the names, this yields measures per minute; e.g. 120 bpm with 3 beats gives 40,
-		// so 1.5 seconds per measure, 1500 ms, and 1500/12 = 125 ms per sixteenth.
-		float msPerBeat = _bpm / beatsPerMeasure;
+		// E.g. 120 bpm with 3 beats gives 40 measures per minute, so 1.5 seconds per measure,
+		// 1500 ms, and 1500/12 = 125 ms per sixteenth.
+		float measuresPerMinute = _bpm / beatsPerMeasure;
 
-		float secondsPerBeat = 60/msPerBeat;
+		float secondsPerMeasure = 60/measuresPerMinute;
 		
-		float msPerSecond = 1000*secondsPerBeat;
+		float msPerMeasure = 1000*secondsPerMeasure;
 
-		_msPerSixteenth = msPerSecond/_sixteenthsPerMeasure;
+		_msPerSixteenth = msPerMeasure/_sixteenthsPerMeasure;
 		// Truncated to whole samples, so sample-based timing drifts slightly against the
 		// millisecond timing.
 		_samplesPerSixteenth = (int)(_msPerSixteenth/_msPerSample);

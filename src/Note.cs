@@ -241,8 +241,8 @@ public class Note : MusicElement {
 			
 			// Shades over the last four sixteenths: 0 at four sixteenths away, 1 at the beat and
 			// after.
-			var time2Percent = Mathf.Clamp(1f-(sampleDistance/(4f*metronome.samplesPerSixteenth)), 0,1);
-			SendMessage("SetColor", Color.Lerp(new Color(0,1,1,1), new Color(1,1,1,1), time2Percent*Game.gradientAmount), SendMessageOptions.DontRequireReceiver);
+			var shadePercent = Mathf.Clamp(1f-(sampleDistance/(4f*metronome.samplesPerSixteenth)), 0,1);
+			SendMessage("SetColor", Color.Lerp(new Color(0,1,1,1), new Color(1,1,1,1), shadePercent*Game.gradientAmount), SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	

@@ -13,10 +13,10 @@ public class ProgressItem:MonoBehaviour
     private Quad maskQuad;
     
     public virtual void Start(  ) {
-        Level l = Level.instance;
+        Level level = Level.instance;
         bar = GameObject.Find("Color");
         barQuad = (Quad)bar.GetComponent(typeof(Quad));
-        barQuad.colors = new Color[]{l.primaryColor, l.secondaryColor, l.secondaryColor, l.primaryColor};
+        barQuad.colors = new Color[]{level.primaryColor, level.secondaryColor, level.secondaryColor, level.primaryColor};
         mask = GameObject.Find("Mask");
         maskQuad = (Quad)mask.GetComponent(typeof(Quad));
         // A value of 1 collapses the mask to zero width, showing the whole bar.
